@@ -77,8 +77,12 @@ namespace KNmInfsiBD
 
             g_valueA = valueA;
             g_valueB = valueB;
-            // Replaces the proxy on every call. Later calls and reconnections use only the newest
-            // one.
+            // Replaces the proxy on every call, aborting the previous one. Later calls and
+            // reconnections use only the newest one.
+            if (com != null)
+            {
+                ((IClientChannel)com).Abort();
+            }
             com  = new ServiceWrapper<KNmInfsiBD.ServiceReference.IAppServiceContract>(valueA, valueB).Channel;
         }
         #endregion LOGIN
@@ -132,18 +136,9 @@ namespace KNmInfsiBD
             }
             catch (TimeoutException ex)
             {
-               // Timeouts also reconnect here, unlike most other methods, which only report the
-               // timeout message.
-               InicializaServer();
-               object oReturn = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-               if (oReturn == null)
-               {
-                   return System.DBNull.Value;
-               }
-               else
-               {
-                   return oReturn;
-               }
+               // The server may already have applied the delta, so a timeout is reported and the
+               // delta is not sent again.
+               throw new COMException(ex.GetType().FullName + Message);
             }
             catch (Exception ex)
             {
@@ -623,8 +618,8 @@ namespace KNmInfsiBD
         }
 
         /// <summary>
-        /// One of the few non-Midas methods that reconnects, on both a dropped channel and a
-        /// timeout.
+        /// One of the few non-Midas methods that reconnects, on a dropped channel. A timeout is
+        /// reported with the inactivity message.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -658,14 +653,8 @@ namespace KNmInfsiBD
             }
             catch (TimeoutException ex)
             {
-                InicializaServer();
-                object[] iPARAM_OUT;
-                object[] iPARAM_IN;
-                iPARAM_IN = (object[])(pDataIN);
-                int intReturn = com.EjecutarSQL(iPARAM_IN, out iPARAM_OUT, out pStError);
-                pDataOUT = iPARAM_OUT;
-                return intReturn;
-
+                // The server may already have run the statement, so it is not executed again.
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             }
             catch (Exception ex)
             {

@@ -93,13 +93,34 @@ namespace KNmInfsiBD.Tests
             Assert.Equal(new byte[] { 3 }, cliente.AS_GetRecords("dspReconexion", -1, out iRegistros, 0, null, ref oParams, ref owner));
 
             ReiniciarServidor();
-            object oSalida;
-            string stError;
-            Assert.Equal(0, cliente.EjecutarSQL(new object[] { "SELECT 1" }, out oSalida, out stError));
-            Assert.Equal(new object[] { "SELECT 1" }, oSalida);
+            Assert.Throws<COMException>(() => cliente.BuscarFechaServidor());
+        }
+
+        /// <summary>
+        /// Under Mono a dropped server first shows as a timeout: the server may have run the call,
+        /// so the update and the statement are reported and not sent again.
+        /// </summary>
+        [Fact]
+        public void Tiempo_agotado_no_reenvia_AS_ApplyUpdates_ni_EjecutarSQL()
+        {
+            KNmInfsi cliente = Conectar("ana");
+            object owner = null;
+            int iErrores;
+            cliente.AS_ApplyUpdates("dspTiempo", new byte[] { 1 }, -1, out iErrores, ref owner);
 
             ReiniciarServidor();
-            Assert.Throws<COMException>(() => cliente.BuscarFechaServidor());
+            COMException ex = Assert.Throws<COMException>(() => cliente.AS_ApplyUpdates("dspTiempo", new byte[] { 2 }, -1, out iErrores, ref owner));
+            Assert.StartsWith("System.TimeoutException", ex.Message);
+            int iRegistros;
+            object oParams = DBNull.Value;
+            Assert.Equal(new byte[] { 1 }, Conectar("ana").AS_GetRecords("dspTiempo", -1, out iRegistros, 0, null, ref oParams, ref owner));
+
+            cliente = Conectar("ana");
+            ReiniciarServidor();
+            object oSalida;
+            string stError;
+            ex = Assert.Throws<COMException>(() => cliente.EjecutarSQL(new object[] { "SELECT 1" }, out oSalida, out stError));
+            Assert.StartsWith("System.TimeoutException", ex.Message);
         }
 
         [Fact]

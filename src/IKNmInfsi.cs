@@ -12,7 +12,7 @@ namespace KNmInfsiBD
     [Guid("8D68F0B5-E4C6-44FD-86BA-9BAD3DFA2E15"),ComVisible(true)]
     public interface IKNmInfsi
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string pStServidor, string pStPuerto);
         int ProgramLogin(object p_data_in, out object  p_data_out, out string p_txtError);
         int Generic(object  pDataIN, out object  pDataOUT);
         DateTime BuscarFechaServidor();

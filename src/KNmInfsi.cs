@@ -42,8 +42,8 @@ namespace KNmInfsiBD
         /// Connection parameters saved by Set_Appserver so InicializaServer can rebuild the channel
         /// without the caller.
         /// </summary>
-        string g_valueA;
-        string g_valueB; 
+        string g_servidor;
+        string g_puerto; 
         /// <summary>
         /// Rebuilds the channel and repeats the last login with the input saved by ProgramLogin,
         /// because the contract is session-based and a new channel starts a session with no login.
@@ -55,7 +55,7 @@ namespace KNmInfsiBD
         {
             // The channel must be replaced before logging in, because the faulted one cannot carry
             // calls.
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
             int Retorno;
             Retorno = ProgramLogin(g_data_in, out g_data_out, out g_Txterror);
             if (Retorno == 1)
@@ -72,18 +72,18 @@ namespace KNmInfsiBD
         // ADEMAS SE CARGA LOS ACCESOSO HACIA LOS METODOS REMOTOS QUE FIGURAN EN EL FORMULARIO WCF EN EL SERVIDOR
         //</summary>
         #region LOGING
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string pStServidor, string pStPuerto)
         {
 
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_servidor = pStServidor;
+            g_puerto = pStPuerto;
             // Replaces the proxy on every call, aborting the previous one. Later calls and
             // reconnections use only the newest one.
             if (com != null)
             {
                 ((IClientChannel)com).Abort();
             }
-            com  = new ServiceWrapper<KNmInfsiBD.ServiceReference.IAppServiceContract>(valueA, valueB).Channel;
+            com  = new ServiceWrapper<KNmInfsiBD.ServiceReference.IAppServiceContract>(pStServidor, pStPuerto).Channel;
         }
         #endregion LOGIN
 

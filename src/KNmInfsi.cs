@@ -179,7 +179,7 @@ namespace KNmInfsiBD
             {
                 // A scalar or string parameter is wrapped. For example, Params = 5 is sent as [5].
                 iPARAM_IN = new object[1];
-                iPARAM_IN[0] = (object)(Params);
+                iPARAM_IN[0] = Params;
             }
 
             try
@@ -567,8 +567,7 @@ namespace KNmInfsiBD
                 object[] iPARAM_IN;
                 iPARAM_IN = (object[])(pDataIN);
                 
-                int intReturn=com.GenerarRMT(iPARAM_IN);
-                return intReturn;
+                return com.GenerarRMT(iPARAM_IN);
             }
             catch (FaultException ex)
             {
